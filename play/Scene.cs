@@ -161,14 +161,29 @@ public static class Scene
         uic.headStartButton = Btn(hud, "HeadStart", uic.HeadStart, new Rect(40, 700, 200, 200)).gameObject;
         uic.scoreBoostButton = Btn(hud, "ScoreBoost", uic.ScoreBoost, new Rect(840, 700, 200, 200)).gameObject;
         uic.pauseButton = Btn(hud, "PauseTheGame", uic.PauseTheGame, new Rect(940, 1780, 120, 120)).gameObject;
+        Under(uic.headStartButton, uic, "headStartsCount");
+        Under(uic.scoreBoostButton, uic, "scoreBoostsCount");
         hud.AddComponent<ScoreController>();
         hud.AddComponent<CoinsController>();
         hud.AddComponent<GemsController>();
         hud.AddComponent<LevelController>();
         Obj("HudBgLeft", hud).AddComponent<HudbgController>();
         Obj("HudBgRight", hud).AddComponent<HudbgController>().left = false;
-        Obj("Hints", hud).AddComponent<HintsController>();
-        Obj("Progress").AddComponent<DCProgressChars>().daysCompleted = new GameObject[5];
+        HintsController hints = Obj("Hints", hud).AddComponent<HintsController>();
+        hints.leftAnimator = Obj("left", hints.gameObject).AddComponent<Animator>();
+        hints.rightAnimator = Obj("right", hints.gameObject).AddComponent<Animator>();
+        Under(hints.leftAnimator.gameObject, hints, "tapToJumpLeftText");
+        Under(hints.rightAnimator.gameObject, hints, "tapToJumpRightText");
+
+        // The progress banners start hidden; DCProgressChars shows one at a time.
+        DCProgressChars dcpc = Obj("Progress").AddComponent<DCProgressChars>();
+        dcpc.daysCompleted = new GameObject[5];
+        dcpc.completed = Panel(dcpc.gameObject, "completed", false);
+        Under(dcpc.completed, dcpc, "dcCompletedText", "dcDay1NumText", "dcDay2NumText", "dcDay3NumText", "dcDay4NumText", "dcDay5NumText", "daysCompleted");
+        dcpc.missionCompleted = Panel(dcpc.gameObject, "missionCompleted", false);
+        Under(dcpc.missionCompleted, dcpc, "missionCompletedText");
+        dcpc.missionSetCompleted = Panel(dcpc.gameObject, "missionSetCompleted", false);
+        Under(dcpc.missionSetCompleted, dcpc, "missionSetAwardText", "missionSetCompletedText", "missionSetGemsObject", "missionSetFactorTextObject", "missionSetGemCountText");
         PlayerGreetingManager greeting = Obj("Greeting", hud).AddComponent<PlayerGreetingManager>();
         Btn(greeting.gameObject, "PlayGreeting", greeting.PlayGreeting, new Rect(440, 1500, 200, 200));
     }
@@ -179,13 +194,12 @@ public static class Scene
         DialogsController dc = root.AddComponent<DialogsController>();
         UnityAction close = dc.HideDialog;
 
-        dc.dcDialog = Dialog<DCDialogController>(root, "DCDialog", close);
-        dc.missionDialog = Dialog<MissionDialogController>(root, "MissionDialog", close);
-        Missions((MissionDialogController)dc.missionDialog);
+        dc.dcDialog = DailyChallenge(Dialog<DCDialogController>(root, "DCDialog", close));
+        dc.missionDialog = Missions(Dialog<MissionDialogController>(root, "MissionDialog", close));
 
         InGamePauseDialogController pause = Dialog<InGamePauseDialogController>(root, "PauseDialog", close);
         dc.inGamePauseDialog = pause;
-        pause.dcDialogController = Obj("dcPanel", pause.gameObject).AddComponent<DCDialogController>();
+        pause.dcDialogController = DailyChallenge(Obj("dcPanel", pause.gameObject).AddComponent<DCDialogController>());
         pause.missionDialogController = Missions(Obj("missionPanel", pause.gameObject).AddComponent<MissionDialogController>());
 
         StoreDialogController store = Dialog<StoreDialogController>(root, "StoreDialog", close);
@@ -194,6 +208,9 @@ public static class Scene
         store.headStartButton = Btn(store.gameObject, "BuyHeadStart", store.BuyHeadStart);
         store.removeAds = Obj("removeAds", store.gameObject);
         store.removeAdsButton = Btn(store.removeAds, "BuyRemoveAds", store.BuyRemoveAds);
+        Under(store.removeAds, store, "removeAdsText", "removeAdsPriceText");
+        store.adsRemoved = Obj("adsRemoved", store.gameObject);
+        Under(store.adsRemoved, store, "adsRemovedText");
 
         dc.infoDialog = Dialog<InfoDialogController>(root, "InfoDialog", close);
 
@@ -206,6 +223,8 @@ public static class Scene
         Btn(cont.continueWithGems, "ContinueWithGems", cont.ContinueWithGems);
         cont.continueWithVideo = Obj("continueWithVideo", cont.gameObject);
         Btn(cont.continueWithVideo, "ContinueWithVideo", cont.ContinueWithVideo);
+        Under(cont.continueWithBoth, cont, "gemsCountText1");
+        Under(cont.continueWithGems, cont, "gemsCountText2");
 
         GameOverDialogController over = Dialog<GameOverDialogController>(root, "GameOverDialog", close);
         dc.gameOverDialog = over;
@@ -219,6 +238,8 @@ public static class Scene
         Btn(exit.withHouseAd, "ExitGame", gc.ExitGame);
         exit.withoutHouseAd = Obj("withoutHouseAd", exit.gameObject);
         Btn(exit.withoutHouseAd, "ExitGame", gc.ExitGame);
+        Under(exit.withHouseAd, exit, "titleHAText", "haDescText", "downloadButtonText", "exitButtonHAText");
+        Under(exit.withoutHouseAd, exit, "titleText", "areYouSureText", "exitButtonText");
 
         CookiesConsentDialogController cookies = Dialog<CookiesConsentDialogController>(root, "CookiesDialog", null);
         dc.cookiesConsentDialog = cookies;
@@ -235,7 +256,57 @@ public static class Scene
         mdc.missionNum = new GameObject[3];
         mdc.missionCheck = new GameObject[3];
         mdc.missionText = new Text[3];
+        mdc.gemsIcon = Obj("gemsIcon", mdc.gameObject);
+        Under(mdc.gemsIcon, mdc, "gemsCountText");
+        mdc.scoreTextObj = Obj("scoreTextObj", mdc.gameObject);
+        Under(mdc.scoreTextObj, mdc, "rewardText");
         return mdc;
+    }
+
+    /// <summary>
+    /// The word of the day and its countdown while it is open; the next challenge once it is done.
+    /// </summary>
+    private static DCDialogController DailyChallenge(DCDialogController dcd)
+    {
+        dcd.currentDC = Obj("currentDC", dcd.gameObject);
+        dcd.panel5 = Obj("panel5", dcd.currentDC);
+        dcd.panel6 = Obj("panel6", dcd.currentDC);
+        Under(dcd.panel5, dcd, "chars5");
+        Under(dcd.panel6, dcd, "chars6");
+        Under(dcd.currentDC, dcd, "collectLetters", "time", "timeLeft");
+        dcd.nextDC = Obj("nextDC", dcd.gameObject);
+        Under(dcd.nextDC, dcd, "nextChallengeIn", "comeBackAndWin", "timeToNextChallenge", "nextChallenge");
+        return dcd;
+    }
+
+    private static GameObject Panel(GameObject parent, string name, bool active)
+    {
+        GameObject panel = Obj(name, parent);
+        panel.SetActive(active);
+        return panel;
+    }
+
+    /// <summary>
+    /// Places a script's named inspector parts inside a panel, as the scene nests them.
+    /// </summary>
+    private static void Under(GameObject panel, Component c, params string[] fields)
+    {
+        foreach (string name in fields)
+        {
+            FieldInfo f = c.GetType().GetField(name);
+            if (f.FieldType.IsArray)
+            {
+                Array array = (Array)f.GetValue(c);
+                for (int i = 0; i < array.Length; i++)
+                {
+                    array.SetValue(Part(panel, name + i, f.FieldType.GetElementType()), i);
+                }
+            }
+            else
+            {
+                f.SetValue(c, Part(panel, name, f.FieldType));
+            }
+        }
     }
 
     private static T Dialog<T>(GameObject root, string name, UnityAction close) where T : GenericDialogController, new()

@@ -25,7 +25,7 @@ public class ContinueGameDialogController : GenericDialogController
 
     public void ContinueWithGems()
     {
-        ContinueGame();
+        ContinueGame(true);
     }
 
     public void ContinueWithVideo()
@@ -36,14 +36,17 @@ public class ContinueGameDialogController : GenericDialogController
         isInVideoPlaying = true;
     }
 
-    private void ContinueGame()
+    private void ContinueGame(bool withGems)
     {
-        // Gems are logged as spent and the run resumes only when the debit succeeds. Otherwise the
-        // dialog just closes, and Close goes to game over because shouldContinueGame is still
-        // false.
-        if (cc.DebitAmmount(DebitableItem.DebitalbeItemType.GEMS, gc.GetGemsToContinue()))
+        // A watched video continues for free. With gems, the gems are logged as spent and the run
+        // resumes only when the debit succeeds. Otherwise the dialog just closes, and Close goes to
+        // game over because shouldContinueGame is still false.
+        if (!withGems || cc.DebitAmmount(DebitableItem.DebitalbeItemType.GEMS, gc.GetGemsToContinue()))
         {
-            gc.GetTrackingEngine().GemsSpend(gc.GetGemsToContinue());
+            if (withGems)
+            {
+                gc.GetTrackingEngine().GemsSpend(gc.GetGemsToContinue());
+            }
 
             // Must be set before HideDialog, because HideDialog calls Close, which reads this
             // flag.
@@ -63,11 +66,11 @@ public class ContinueGameDialogController : GenericDialogController
     {
         if (isInVideoPlaying && !rvac.IsVideoPlaying())
         {
-            // A fully watched ad is handed to ContinueGame. A skipped ad closes the dialog, which
-            // leads to game over.
+            // A fully watched ad continues the game without gems. A skipped ad closes the dialog,
+            // which leads to game over.
             if (rvac.IsVideoFullyWatched())
             {
-                ContinueGame();
+                ContinueGame(false);
             }
             else
             {

@@ -330,6 +330,11 @@ namespace UnityEngine
 
         public static bool HasQuit { get; internal set; }
 
+        /// <summary>
+        /// The exceptions scripts threw since the scene was loaded.
+        /// </summary>
+        public static List<Exception> Errors { get; private set; } = new List<Exception>();
+
         public static IEnumerable<GameObject> Objects
         {
             get { return objects; }
@@ -350,6 +355,7 @@ namespace UnityEngine
             frame = 0;
             Time.time = 0f;
             HasQuit = false;
+            Errors = new List<Exception>();
             Input.Clear();
             Camera.cached = null;
             PlayerPrefs.Load();
@@ -384,7 +390,7 @@ namespace UnityEngine
             later.RemoveAll(l => l.Key <= frame);
             foreach (KeyValuePair<int, Action> l in due)
             {
-                l.Value();
+                Call(l.Value);
             }
 
             int n = behaviours.Count;
@@ -394,7 +400,7 @@ namespace UnityEngine
                 if (!b.started && b.awoken && b.gameObject.activeInHierarchy)
                 {
                     b.started = true;
-                    calls[b].start?.Invoke();
+                    Call(calls[b].start);
                 }
             }
             for (int i = 0; i < n; i++)
@@ -402,7 +408,7 @@ namespace UnityEngine
                 MonoBehaviour b = behaviours[i];
                 if (b.started && b.gameObject.activeInHierarchy)
                 {
-                    calls[b].update?.Invoke();
+                    Call(calls[b].update);
                 }
             }
             int c = coroutines.Count;
@@ -411,7 +417,7 @@ namespace UnityEngine
                 Coroutine co = coroutines[i];
                 if (!co.done && co.Ready)
                 {
-                    co.Step();
+                    Call(co.Step);
                 }
             }
             coroutines.RemoveAll(co => co.done);
@@ -419,7 +425,7 @@ namespace UnityEngine
             {
                 if (a.gameObject.activeInHierarchy)
                 {
-                    a.Tick(Time.deltaTime);
+                    Call(() => a.Tick(Time.deltaTime));
                 }
             }
             n = behaviours.Count;
@@ -428,10 +434,27 @@ namespace UnityEngine
                 MonoBehaviour b = behaviours[i];
                 if (b.started && b.gameObject.activeInHierarchy)
                 {
-                    calls[b].onGUI?.Invoke();
+                    Call(calls[b].onGUI);
                 }
             }
             Input.Clear();
+        }
+
+        /// <summary>
+        /// As Unity does, an exception in a script's callback is logged and the frame goes on.
+        /// </summary>
+        private static void Call(Action action)
+        {
+            try
+            {
+                action?.Invoke();
+            }
+            catch (Exception e)
+            {
+                Exception inner = e is TargetInvocationException t ? t.InnerException : e;
+                Errors.Add(inner);
+                Console.Error.WriteLine("Exception: " + inner.GetType().Name + ": " + inner.Message + " " + inner.StackTrace?.Split('\n')[0].Trim());
+            }
         }
 
         /// <summary>
@@ -553,7 +576,7 @@ namespace UnityEngine
             if (!b.awoken)
             {
                 b.awoken = true;
-                calls[b].awake?.Invoke();
+                Call(calls[b].awake);
             }
         }
 
