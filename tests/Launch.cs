@@ -102,6 +102,19 @@ public class Launch
     }
 
     /// <summary>
+    /// Runs frames until the condition holds, giving the background requests real time.
+    /// </summary>
+    public void WaitFor(Func<bool> condition)
+    {
+        for (int i = 0; i < 300 && !condition(); i++)
+        {
+            Run("wait 0.05");
+            System.Threading.Thread.Sleep(10);
+        }
+        Assert.True(condition());
+    }
+
+    /// <summary>
     /// Jumps right, then waits until the jump has landed.
     /// </summary>
     public void JumpRight()
