@@ -5,14 +5,6 @@ using Xunit;
 
 public class ChallengeTests
 {
-    private static void CollectLetter(Launch game)
-    {
-        GameObject letter = game.Take("CHAR");
-        letter.GetComponent<InGameCharController>().SetChar(game.gc.GetCharsController().GetNextChar());
-        game.RightTarget().Collectable = letter;
-        game.JumpRight();
-    }
-
     [Fact]
     public void LettersShowProgressAndTheWholeWordPaysTheDaysReward()
     {
@@ -20,7 +12,7 @@ public class ChallengeTests
         CharsConroller cc = game.gc.GetCharsController();
         string word = cc.NextWord();
         Assert.InRange(word.Length, 3, 6);
-        CollectLetter(game);
+        game.CollectLetter();
         Assert.Equal(1, cc.GetCharProgress());
         Assert.Equal(word.Length, game.Obj("Progress").transform.childCount - 3);
 
@@ -32,7 +24,7 @@ public class ChallengeTests
         game.Run("click Close");
 
         cc.nextChar = word.Length - 1;
-        CollectLetter(game);
+        game.CollectLetter();
         Assert.True(cc.IsDailyChallengeCompletedForToday());
         Assert.Equal(1, cc.challengeDay);
         Assert.Equal(200, game.Currency.Balance(DebitableItem.DebitalbeItemType.COINS));

@@ -123,6 +123,17 @@ public class Launch
     }
 
     /// <summary>
+    /// Jumps right onto a letter of the day's word.
+    /// </summary>
+    public void CollectLetter()
+    {
+        GameObject letter = Take("CHAR");
+        letter.GetComponent<InGameCharController>().SetChar(gc.GetCharsController().GetNextChar());
+        RightTarget().Collectable = letter;
+        JumpRight();
+    }
+
+    /// <summary>
     /// Stays idle until the crumbling bottom row takes the player and the dying time is over.
     /// </summary>
     public void DieByWaiting()
