@@ -48,6 +48,8 @@ public class RunTests
         Assert.Equal(GameController.GameState.InDying, game.gc.State);
         game.Run("wait 3");
         Assert.Equal(GameController.GameState.InContinueGame, game.gc.State);
+        // The crumbled rows' boxes went back to the cache when their clips ended.
+        Assert.True(Launch.Private<System.Collections.Generic.Stack<BoxController>>(game.gc.GetCache(), "boxes").Count >= 10);
     }
 
     [Fact]
@@ -88,6 +90,8 @@ public class RunTests
         Assert.Equal("6", game.Text("gemsText"));
         Assert.True(game.gc.player.HasShield());
         Assert.Contains("[sound] collectCoin2Sound", game.Output());
+        game.Run("wait 0.5");
+        Assert.DoesNotContain(Host.Objects, o => o.name.StartsWith("COLLECT_SPLASH") && o.activeInHierarchy);
     }
 
     [Fact]
