@@ -344,11 +344,6 @@ public static class Scene
         return go;
     }
 
-    public static GameObject Find(string name)
-    {
-        return Host.Objects.FirstOrDefault(o => o.name == name);
-    }
-
     private static bool IsScript(Type type)
     {
         return typeof(GameController).Assembly == type.Assembly;

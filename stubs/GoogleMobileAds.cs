@@ -37,23 +37,18 @@ namespace GoogleMobileAds.Api
             this.adUnitId = adUnitId;
         }
 
-        public bool IsShown { get; private set; }
-
         public void LoadAd(AdRequest request)
         {
-            IsShown = true;
             Debug.Log("[ads] banner loaded and shown: " + adUnitId);
         }
 
         public void Show()
         {
-            IsShown = true;
             Debug.Log("[ads] banner shown");
         }
 
         public void Hide()
         {
-            IsShown = false;
             Debug.Log("[ads] banner hidden");
         }
     }

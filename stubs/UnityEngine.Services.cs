@@ -181,12 +181,11 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Bounds bounds { get; set; } = new Bounds { extents = new Vector3(0.5f, 0.5f, 0) };
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, name = texture.name };
+            return new Sprite { name = texture.name };
         }
     }
 
@@ -204,16 +203,12 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
         public void Clear()
         {
-            isPlaying = false;
         }
 
         public void Play()
         {
-            isPlaying = true;
         }
     }
 
@@ -235,22 +230,11 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             triggers.Add(name);
-            State = name;
-        }
-
-        public bool HasTrigger(string name)
-        {
-            return triggers.Contains(name);
         }
 
         public void SetBool(string name, bool value)
         {
             bools[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out bool b) && b;
         }
 
         public void Play(string stateName)
@@ -294,17 +278,13 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
 
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
             Debug.Log("[music] play " + clip);
         }
 
         public void Stop()
         {
-            isPlaying = false;
             Debug.Log("[music] stop " + clip);
         }
 
