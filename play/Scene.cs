@@ -53,7 +53,7 @@ public static class Scene
 
         BuildBackground();
         BuildLevelOriginals();
-        BuildHud(gc, am);
+        BuildHud();
         BuildDialogs(gc);
 
         foreach (GameObject go in Host.Objects.ToArray())
@@ -154,7 +154,7 @@ public static class Scene
         return anim;
     }
 
-    private static void BuildHud(GameController gc, AudioManager am)
+    private static void BuildHud()
     {
         GameObject hud = Obj("HUD");
         UIController uic = hud.AddComponent<UIController>();
@@ -176,7 +176,7 @@ public static class Scene
         Under(hints.rightAnimator.gameObject, hints, "tapToJumpRightText");
 
         // The progress banners start hidden; DCProgressChars shows one at a time.
-        DCProgressChars dcpc = Obj("Progress").AddComponent<DCProgressChars>();
+        DCProgressChars dcpc = Obj("Progress", Camera.main.gameObject).AddComponent<DCProgressChars>();
         dcpc.daysCompleted = new GameObject[5];
         dcpc.completed = Panel(dcpc.gameObject, "completed", false);
         Under(dcpc.completed, dcpc, "dcCompletedText", "dcDay1NumText", "dcDay2NumText", "dcDay3NumText", "dcDay4NumText", "dcDay5NumText", "daysCompleted");

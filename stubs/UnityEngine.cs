@@ -74,7 +74,7 @@ namespace UnityEngine
             }
             else if (was && !activeInHierarchy)
             {
-                Host.StopCoroutinesUnder(this);
+                Host.StopInactiveCoroutines();
             }
         }
 
@@ -215,7 +215,7 @@ namespace UnityEngine
                 }
                 else if (was && !gameObject.activeInHierarchy)
                 {
-                    Host.StopCoroutinesUnder(gameObject);
+                    Host.StopInactiveCoroutines();
                 }
             }
         }
@@ -600,7 +600,7 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutinesUnder(GameObject go)
+        internal static void StopInactiveCoroutines()
         {
             foreach (Coroutine c in coroutines)
             {
