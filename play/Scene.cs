@@ -330,7 +330,7 @@ public static class Scene
         return b;
     }
 
-    public static GameObject Obj(string name, GameObject parent = null, string tag = null)
+    private static GameObject Obj(string name, GameObject parent = null, string tag = null)
     {
         GameObject go = new GameObject(name);
         if (null != parent)
