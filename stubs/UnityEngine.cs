@@ -468,13 +468,12 @@ namespace UnityEngine
         internal static int Register(GameObject go)
         {
             objects.Add(go);
-            Retag(go, null, "Untagged");
             return objects.Count;
         }
 
         internal static void Retag(GameObject go, string oldTag, string newTag)
         {
-            if (null != oldTag && tagged.TryGetValue(oldTag, out List<GameObject> old))
+            if (tagged.TryGetValue(oldTag, out List<GameObject> old))
             {
                 old.Remove(go);
             }
