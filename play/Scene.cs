@@ -47,7 +47,7 @@ public static class Scene
         gco.AddComponent<IAPController>();
         gco.AddComponent<LeaderboardController>();
 
-        GameObject houseAds = Obj("HouseAds", null, "DRAVODEX_ADS");
+        GameObject houseAds = Obj("HouseAds", null, Tags.DRAVODEX_ADS);
         houseAds.AddComponent<DravodexAds>();
         houseAds.AddComponent<HouseAdsController>();
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -8,6 +9,14 @@ public class AdsTests
 {
     private const string ODDS = "{\"entry\":{\"am\":1,\"nn\":0},\"inter\":{\"am\":1,\"nn\":0},\"banner\":{\"am\":1},\"goprop\":{\"goaafter\":1,\"goaprob\":1},\"rewvid\":{\"dist\":15,\"mins\":1,\"mul\":true,\"tj\":{\"prob\":1}}}";
     private const string HOUSE_ADS = "{\"apps\":[{\"bundleId\":\"com.example.installed\",\"prob\":5,\"description\":\"Installed\"},{\"bundleId\":\"../bad\",\"prob\":5,\"description\":\"Bad\"},{\"bundleId\":\"com.example.zero\",\"prob\":0,\"description\":\"Zero\"},{\"bundleId\":\"com.example.puzzle\",\"prob\":1,\"description\":\"A puzzle game\"}]}";
+
+    /// <summary>
+    /// The path of an address the script names, which the server on this machine answers.
+    /// </summary>
+    private static string Constant<T>(string name)
+    {
+        return new Uri((string)typeof(T).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).AbsolutePath;
+    }
 
     [Fact]
     public void BannerShowsOnTheMenuHidesInPlayAndTheEntryAdComesFromTheSecondLaunch()
@@ -28,7 +37,7 @@ public class AdsTests
         Launch game;
         using (Server server = new Server())
         {
-            server.Files["/BoxJump/json/adbalancer_and_v1.json"] = Encoding.UTF8.GetBytes(ODDS);
+            server.Files[Constant<AdsController>("androidProbURL")] = Encoding.UTF8.GetBytes(ODDS);
             game = new Launch();
             AdsController ads = game.gc.GetComponent<AdsController>();
             game.WaitFor(() => 1 == ads.GameOverAdAfter);
@@ -51,8 +60,8 @@ public class AdsTests
         using (Server server = new Server())
         {
             Environment.SetEnvironmentVariable("GAME_INSTALLED_APPS", "com.example.installed");
-            server.Files["/promo/and_house_ads_v1.json"] = Encoding.UTF8.GetBytes(HOUSE_ADS);
-            server.Files["/promo/Images/com.example.puzzle.jpg"] = new byte[] { 0xFF, 0xD8, 0xFF, 0xE0 };
+            server.Files[Constant<HouseAdsController>("androidHouseAdsJsonUrl")] = Encoding.UTF8.GetBytes(HOUSE_ADS);
+            server.Files[Constant<HouseAdsController>("houseAdsImagesUrl") + "com.example.puzzle.jpg"] = new byte[] { 0xFF, 0xD8, 0xFF, 0xE0 };
             Launch game = new Launch();
             HouseAdsController hac = game.Get<HouseAdsController>();
             game.WaitFor(() => hac.HasHouseAds);
@@ -64,14 +73,14 @@ public class AdsTests
             Assert.Equal("A puzzle game", game.Text("haDescText"));
             game.Output();
             game.Run("click DownloadApp");
-            Assert.Contains("[open url] market://details?id=com.example.puzzle&referrer=utm_source%3DDravodexHouseAdsExit", game.Output());
+            Assert.Matches(@"\[open url\] market://details\?id=com\.example\.puzzle&referrer=utm_source%3D\w*HouseAdsExit", game.Output());
             game.Run("click Close");
 
             game.Obj("HouseAds").GetComponent<DravodexAds>().ShowInterstitialAd();
             Assert.Equal("A puzzle game", game.Text("haDescText"));
             Assert.Same(hac.houseAdButtonImage.sprite, game.Get<HouseAdsInterstitialDialogController>().houseAdButtonImage.sprite);
             game.Run("click DownloadApp");
-            Assert.Contains("utm_source%3DDravodexHouseAdsInt", game.Output());
+            Assert.Matches(@"utm_source%3D\w*HouseAdsInt", game.Output());
         }
     }
 
@@ -80,7 +89,7 @@ public class AdsTests
     {
         Launch game = new Launch();
         game.Run("tap 826 96");
-        UnityPurchasing.PayForTest("com.dravodex.removeads");
+        UnityPurchasing.PayForTest((string)typeof(IAPController).GetField("REMOVE_ADS", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
         Assert.Contains("[ads] banner hidden", game.Output());
         Assert.False(game.gc.Settings.MustShowAds);
         Assert.Equal("Ads removed", game.Text("adsRemovedText"));

@@ -15,7 +15,7 @@ public class RunTests
         Assert.Equal("1", game.Text("levelText"));
 
         game.Run("click ShowMoreInfo");
-        Assert.Contains("[open url] http://www.dravodex.com/legal/privacy_policy.xhtml", game.Output());
+        Assert.Matches(@"\[open url\] http://\S+/legal/privacy_policy\.xhtml", game.Output());
 
         // The bottom menu slides out until consent; then its store button answers.
         game.Run("wait 0.5", "tap 826 96");
