@@ -296,11 +296,7 @@ public static class Scene
             FieldInfo f = c.GetType().GetField(name);
             if (f.FieldType.IsArray)
             {
-                Array array = (Array)f.GetValue(c);
-                for (int i = 0; i < array.Length; i++)
-                {
-                    array.SetValue(Part(panel, name + i, f.FieldType.GetElementType()), i);
-                }
+                Slots(panel, f, (Array)f.GetValue(c));
             }
             else
             {
@@ -365,18 +361,25 @@ public static class Scene
             object value = f.GetValue(c);
             if (f.FieldType.IsArray && null != value)
             {
-                Array array = (Array)value;
-                for (int i = 0; i < array.Length; i++)
-                {
-                    if (null == array.GetValue(i))
-                    {
-                        array.SetValue(Part(c.gameObject, f.Name + i, f.FieldType.GetElementType()), i);
-                    }
-                }
+                Slots(c.gameObject, f, (Array)value);
             }
             else if (null == value && !f.FieldType.IsArray)
             {
                 f.SetValue(c, IsScript(f.FieldType) ? Link(f.FieldType) : Part(c.gameObject, f.Name, f.FieldType));
+            }
+        }
+    }
+
+    /// <summary>
+    /// Fills an array's empty slots with parts named after the field and the slot.
+    /// </summary>
+    private static void Slots(GameObject parent, FieldInfo f, Array array)
+    {
+        for (int i = 0; i < array.Length; i++)
+        {
+            if (null == array.GetValue(i))
+            {
+                array.SetValue(Part(parent, f.Name + i, f.FieldType.GetElementType()), i);
             }
         }
     }

@@ -12,9 +12,9 @@ namespace UnityEngine
     {
         public string name { get; set; }
 
-        public static T Instantiate<T>(T original) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
-            return (T)Host.Clone(original);
+            return Host.Clone(original);
         }
 
         public override string ToString()
@@ -26,7 +26,6 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal readonly int order;
         private string _tag = "Untagged";
         private bool active = true;
 
@@ -34,7 +33,7 @@ namespace UnityEngine
         {
             this.name = name;
             transform = new Transform(this);
-            order = Host.Register(this);
+            Host.Register(this);
         }
 
         public Transform transform { get; private set; }
@@ -465,10 +464,9 @@ namespace UnityEngine
             later.Add(new KeyValuePair<int, Action>(frame + frames, action));
         }
 
-        internal static int Register(GameObject go)
+        internal static void Register(GameObject go)
         {
             objects.Add(go);
-            return objects.Count;
         }
 
         internal static void Retag(GameObject go, string oldTag, string newTag)
@@ -614,9 +612,8 @@ namespace UnityEngine
         /// Instantiate: the object with its children and components. Public fields are copied, links
         /// into the cloned hierarchy point at the clone, private fields keep their initial values.
         /// </summary>
-        internal static Object Clone(Object original)
+        internal static GameObject Clone(GameObject source)
         {
-            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<object, object> map = new Dictionary<object, object>();
             bool wasLoading = loading;
             loading = true;
@@ -630,7 +627,7 @@ namespace UnityEngine
             }
             loading = wasLoading;
             Awaken(copy);
-            return original is GameObject ? (Object)copy : (Object)map[original];
+            return copy;
         }
 
         private static GameObject CloneObject(GameObject source, Transform parent, Dictionary<object, object> map)
