@@ -100,11 +100,10 @@ public class GameController : MonoBehaviour
         Settings = new Settings(this);
         missionController = new MissionController(trackingEngine, this);
         // Day 0 of the letter challenge is recorded as complete right away, so missions see it
-        // from the first launch.
+        // from the first launch; the first frame's Update checks them once every Start has run.
         if (charController.challengeDay == 0)
         {
             trackingEngine.DailyChallengeCompleted(0);
-            missionController.Update();
         }
 
         pm = GetComponent<PauseMenu>();

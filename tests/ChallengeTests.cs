@@ -76,6 +76,31 @@ public class ChallengeTests
     }
 
     [Fact]
+    public void AMissionCompletedByTheKillingLandingShowsAtTheNextLaunch()
+    {
+        Launch game = new Launch();
+        for (int i = 0; i < 17; i++)
+        {
+            BoxController target = 0 == i % 2 ? game.RightTarget() : game.LeftTarget();
+            target.Collectable = game.Take("COIN_3");
+            if (16 == i)
+            {
+                target.StaticEnemy = game.Take("STATIC_ENEMY").GetComponent<StaticEnemyController>();
+            }
+            game.Run(0 == i % 2 ? "right" : "left", "wait 0.25");
+        }
+        Assert.Equal(GameController.GameState.InDying, game.gc.State);
+        game.Run("wait 6");
+
+        Launch next = new Launch(game.DataDir);
+        Assert.Empty(Host.Errors);
+        Assert.True(next.gc.GetMissionController().GetCurrentMission(0).IsComplete);
+        Assert.Equal("Mission 1 completed: Collect 50 coins", next.Text("missionCompletedText"));
+        next.JumpRight();
+        Assert.Equal(1, next.gc.GetScore());
+    }
+
+    [Fact]
     public void InOneRunMissionsCountOnlyTheCurrentRun()
     {
         Launch game = new Launch();

@@ -96,6 +96,12 @@ public class Launch
         return Lines.GetLineAt(Lines.PlayerOnLine + 1).GetBoxAt(line.IsEven ? Lines.PlayerOnPos : Lines.PlayerOnPos + 1);
     }
 
+    public BoxController LeftTarget()
+    {
+        BoxLineController line = Lines.GetLineAt(Lines.PlayerOnLine);
+        return Lines.GetLineAt(Lines.PlayerOnLine + 1).GetBoxAt(line.IsEven ? Lines.PlayerOnPos - 1 : Lines.PlayerOnPos);
+    }
+
     public GameObject Take(string tag)
     {
         return gc.GetCache().GetObject(tag);
