@@ -78,6 +78,7 @@ public class GameController : MonoBehaviour
 
     private PauseMenu pm;
     private int continueGameCount;
+    private int bankedCoins;
     private bool savePrefsOnExit;
     private AudioManager audioManager;
     private AdsController adsController;
@@ -791,9 +792,11 @@ public class GameController : MonoBehaviour
         State = GameState.InDying;
         hintsController.GameOver();
         DestroyCurrentGame();
-        // Coins picked up in the run go to the bank when the player dies. Gems are credited
-        // straight to the bank balance by GetGems' source, not here.
-        currencyController.CreditAmmount(DebitableItem.DebitalbeItemType.COINS, ingameCurrencyController.Coins);
+        // Coins picked up in the run go to the bank when the player dies, less those banked at an
+        // earlier death of the run. Gems are credited straight to the bank balance by GetGems'
+        // source, not here.
+        currencyController.CreditAmmount(DebitableItem.DebitalbeItemType.COINS, ingameCurrencyController.Coins - bankedCoins);
+        bankedCoins = ingameCurrencyController.Coins;
     }
 
     private void FallDownAndDie()
@@ -868,6 +871,7 @@ public class GameController : MonoBehaviour
     {
         hintsController.NewGame();
         continueGameCount = 0;
+        bankedCoins = 0;
 
         charController.NewGame();
         trackingEngine.NewGame();

@@ -210,7 +210,7 @@ public class LinesController {
     public BoxController JumpHorizontalBox(DynamicEnemyController dec, bool left) {
         int np = left ? dec.OnBox.onPos - 1 : dec.OnBox.onPos + 1;
         int lin = lines.IndexOf(dec.onLine);
-        if (np < 0 || np >= this.lines[lin].BoxCount()) {
+        if (lin < 0 || np < 0 || np >= this.lines[lin].BoxCount()) {
             return BoxLineController.emptyBox;
         } else {
             return this.lines[lin].GetBoxAt(np);

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class BoostTests
@@ -19,6 +20,7 @@ public class BoostTests
         Assert.InRange(game.gc.GetCurrentJumpPos(), 76, 90);
         Assert.Equal(game.gc.GetCurrentJumpPos(), game.gc.GetScore());
         Assert.Equal(0, game.Currency.Balance(DebitableItem.DebitalbeItemType.HEAD_STARTS));
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]

@@ -6,6 +6,7 @@ public class ContinueTests
     public void ContinuingWithGemsCostsOneThenTwoAndDecliningEndsTheGame()
     {
         Launch game = new Launch();
+        game.RightTarget().Collectable = game.Take("COIN_2");
         game.DieByWaiting();
         Assert.True(game.gc.dialogsController.continueGameDialog.gameObject.activeSelf);
         Assert.Equal("1", game.Text("gemsCountText2"));
@@ -19,7 +20,9 @@ public class ContinueTests
         game.Run("click Close", "wait 0.1");
         Assert.Equal(GameController.GameState.InGameOver, game.gc.State);
         Assert.True(game.gc.dialogsController.gameOverDialog.gameObject.activeSelf);
+        Assert.Equal("2", game.Text("inGameCoinsText"));
         Assert.Equal(4, game.Currency.Balance(DebitableItem.DebitalbeItemType.GEMS));
+        Assert.Equal(2, game.Currency.Balance(DebitableItem.DebitalbeItemType.COINS));
     }
 
     [Fact]
