@@ -164,9 +164,9 @@ public class DCProgressChars : MonoBehaviour
 
     private void ShowMissionSetCompleted(ProgressItem pi)
     {
-        // At the maximum factor the award is shown as a fixed 10 gems instead of the multiplier
-        // text.
-        if (gc.GetMissionController().IsMaximumFactorReached())
+        // A set completed at the maximum factor (x30, from set 30 on) paid a fixed 10 gems, shown
+        // instead of the multiplier text. The mission controller has already moved to the next set.
+        if (30 <= gc.GetMissionController().GetCurrentMissionSet())
         {
             missionSetFactorTextObject.SetActive(false);
             missionSetGemsObject.SetActive(true);

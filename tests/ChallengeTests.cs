@@ -113,15 +113,25 @@ public class ChallengeTests
     }
 
     [Fact]
-    public void AFinishedSetAtTimesThirtyPaysTenGemsInstead()
+    public void TheSetThatRaisesTheMultiplierToThirtyShowsItAndLaterSetsShowTenGems()
     {
         Launch game = new Launch();
-        ScoreTracker tracker = Launch.Private<ScoreTracker>(game.gc, "scoreTracker");
-        tracker.SetScoreFactor(29);
-        game.gc.MissionSetCompleted();
-        Assert.Equal(30, game.gc.GetScoreMultiplier());
-        game.gc.MissionSetCompleted();
-        Assert.Equal(30, game.gc.GetScoreMultiplier());
-        Assert.Equal(15, game.Currency.Balance(DebitableItem.DebitalbeItemType.GEMS));
+        string done = "{\"T\":\"JUMP\",\"IOR\":\"false\",\"A\":\"1\",\"IC\":\"true\",\"P\":\"1\"}";
+        string set = "\",\"M\":[" + done + "," + done + "," + done + "]}";
+        SecurePlayerPrefs.SetString("MC", "{\"CMS\":\"28" + set);
+        game.Run("quit");
+
+        Launch next = new Launch(game.DataDir);
+        Assert.Equal(30, next.gc.GetScoreMultiplier());
+        Assert.Equal("x30", next.Text("missionSetAwardText"));
+        Assert.False(next.Obj("missionSetGemsObject").activeSelf);
+        Assert.True(next.Obj("missionSetFactorTextObject").activeSelf);
+
+        next.gc.GetMissionController().FromJson(SimpleJSON.JSON.Parse("{\"CMS\":\"29" + set));
+        next.Run("wait 5");
+        Assert.Equal(30, next.gc.GetScoreMultiplier());
+        Assert.Equal(15, next.Currency.Balance(DebitableItem.DebitalbeItemType.GEMS));
+        Assert.Equal("10", next.Text("missionSetGemCountText"));
+        Assert.True(next.Obj("missionSetGemsObject").activeSelf);
     }
 }
