@@ -26,7 +26,7 @@ public static class Commands
                 break;
             case "tap":
                 Tap(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
-                break;
+                return;
             case "click":
                 Click(words[1]);
                 break;
@@ -57,13 +57,18 @@ public static class Commands
     }
 
     /// <summary>
-    /// A touch at a screen pixel; a UI button under it is pressed, as the event system does.
+    /// A touch at a screen pixel: the game sees it in a frame, then a UI button under it is clicked
+    /// on release, as the event system does, if it is still there.
     /// </summary>
     private static void Tap(float x, float y)
     {
         Input.Tap(x, y);
         Button hit = Buttons().FirstOrDefault(b => b.GetComponent<RectTransform>().rect.Contains(new Vector2(x, y)));
-        hit?.onClick.Invoke();
+        Host.Frame();
+        if (Buttons().Contains(hit))
+        {
+            hit.onClick.Invoke();
+        }
     }
 
     private static void Click(string name)

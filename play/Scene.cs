@@ -51,7 +51,7 @@ public static class Scene
         houseAds.AddComponent<DravodexAds>();
         houseAds.AddComponent<HouseAdsController>();
 
-        BuildBackground();
+        BuildBackground(camera);
         BuildLevelOriginals();
         BuildHud();
         BuildDialogs(gc);
@@ -67,14 +67,17 @@ public static class Scene
         return gc;
     }
 
-    private static void BuildBackground()
+    /// <summary>
+    /// The background, its strips and its elements ride with the camera.
+    /// </summary>
+    private static void BuildBackground(GameObject camera)
     {
-        GameObject background = Obj("Background");
+        GameObject background = Obj("Background", camera);
         background.AddComponent<SpriteRenderer>();
         background.AddComponent<BackgroundController>();
-        Obj("Distortion").AddComponent<BGDistortionController>().objs = new GameObject[3];
+        Obj("Distortion", camera).AddComponent<BGDistortionController>().objs = new GameObject[3];
 
-        GameObject elements = Obj("BackgroundElements", null, "BACKGROUND_ELEMENTS");
+        GameObject elements = Obj("BackgroundElements", camera, "BACKGROUND_ELEMENTS");
         BackgroundElementsController bec = elements.AddComponent<BackgroundElementsController>();
         bec.go = new GameObject[3];
         for (int i = 0; i < bec.go.Length; i++)
@@ -183,7 +186,9 @@ public static class Scene
         dcpc.missionCompleted = Panel(dcpc.gameObject, "missionCompleted", false);
         Under(dcpc.missionCompleted, dcpc, "missionCompletedText");
         dcpc.missionSetCompleted = Panel(dcpc.gameObject, "missionSetCompleted", false);
-        Under(dcpc.missionSetCompleted, dcpc, "missionSetAwardText", "missionSetCompletedText", "missionSetGemsObject", "missionSetFactorTextObject", "missionSetGemCountText");
+        Under(dcpc.missionSetCompleted, dcpc, "missionSetCompletedText", "missionSetGemsObject", "missionSetFactorTextObject");
+        Under(dcpc.missionSetFactorTextObject, dcpc, "missionSetAwardText");
+        Under(dcpc.missionSetGemsObject, dcpc, "missionSetGemCountText");
         PlayerGreetingManager greeting = Obj("Greeting", hud).AddComponent<PlayerGreetingManager>();
         Btn(greeting.gameObject, "PlayGreeting", greeting.PlayGreeting, new Rect(440, 1500, 200, 200));
     }
@@ -239,6 +244,7 @@ public static class Scene
         exit.withoutHouseAd = Obj("withoutHouseAd", exit.gameObject);
         Btn(exit.withoutHouseAd, "ExitGame", gc.ExitGame);
         Under(exit.withHouseAd, exit, "titleHAText", "haDescText", "downloadButtonText", "exitButtonHAText");
+        Under(exit.withHouseAd, (Component)Link(typeof(HouseAdsController)), "houseAdButtonImage");
         Under(exit.withoutHouseAd, exit, "titleText", "areYouSureText", "exitButtonText");
 
         CookiesConsentDialogController cookies = Dialog<CookiesConsentDialogController>(root, "CookiesDialog", null);

@@ -99,7 +99,8 @@ public class AdsTests
         Assert.DoesNotContain("[ads]", game.Output());
         Launch next = new Launch(game.DataDir);
         Assert.False(next.gc.Settings.MustShowAds);
-        Assert.DoesNotContain("[ads]", next.Output());
-        Assert.DoesNotContain("[video]", next.Output());
+        string shown = next.Output();
+        Assert.DoesNotContain("[ads]", shown);
+        Assert.DoesNotContain("[video]", shown);
     }
 }

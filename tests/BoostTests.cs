@@ -32,8 +32,9 @@ public class BoostTests
         Launch game = new Launch();
         game.Currency.CreditAmmount(DebitableItem.DebitalbeItemType.SCORE_BOOSTS, 1);
         game.gc.uic.NewGame();
-        game.Run("click ScoreBoost");
+        game.Run("tap 940 800", "wait 0.25");
         Assert.Equal("6", game.Text("levelText"));
+        Assert.Equal(0, game.gc.GetCurrentJumpPos());
         game.JumpRight();
         Assert.Equal(6, game.gc.GetScore());
     }

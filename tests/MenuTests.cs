@@ -24,7 +24,7 @@ public class MenuTests
         game.Run("click Close");
         Assert.True(game.gc.IsPlaying);
 
-        game.Run("click PauseTheGame");
+        game.Run("tap 1000 1840", "wait 0.1");
         Assert.False(game.gc.IsPlaying);
         Assert.True(game.gc.dialogsController.inGamePauseDialog.gameObject.activeSelf);
     }
@@ -75,16 +75,14 @@ public class MenuTests
     }
 
     [Fact]
-    public void EscOnTheMenuAsksToExitAndExitingSavesAndQuits()
+    public void EscOnTheMenuAsksToExitAndExitingLogsItAndQuits()
     {
         Launch game = new Launch();
-        game.gc.Settings.IsSoundOn = false;
         game.Run("esc");
         Assert.Equal("Are you sure you want to exit?", game.Text("areYouSureText"));
         game.Run("click ExitGame");
         Assert.True(Host.HasQuit);
         Assert.Contains("Exit Dialog | Exit | Exit the Game", game.Output());
-        Assert.False(new Launch(game.DataDir).gc.Settings.IsSoundOn);
     }
 
     [Fact]

@@ -186,13 +186,16 @@ public class RunTests
         Transform strip = game.Get<BGDistortionController>().objs[0].transform;
         GameObject coin = game.Take("COIN_1");
         game.gc.GetBoxAt(6, 0).Collectable = coin;
-        Vector3 camera0 = camera.position, element0 = element.position, strip0 = strip.localPosition;
+        Vector3 camera0 = camera.position, element0 = element.position - camera0, strip0 = strip.localPosition;
         for (int i = 0; i < 3; i++)
         {
             game.Run("right", "wait 0.25", "left", "wait 0.25");
         }
         Assert.True(camera.position.y > camera0.y);
-        Assert.NotEqual(element0.x, element.position.x);
+        // On screen the rows move down by the camera's climb, the elements by about 0.3 of it.
+        Assert.InRange((element0.y - (element.position - camera.position).y) / (camera.position.y - camera0.y), 0.15f, 0.45f);
+        Assert.InRange(game.Obj("Background").transform.position.y - camera.position.y, -1f, 1f);
+        Assert.InRange(game.Get<BGDistortionController>().objs[1].transform.position.y - camera.position.y, -5f, 5f);
         Assert.True(strip.localPosition.y < strip0.y);
         Assert.NotEqual(0f, game.Get<SpriteRenderer>().color.b);
         Assert.NotEqual(0f, coin.transform.rotation.y);
