@@ -555,9 +555,13 @@ public class GameController : MonoBehaviour
         return false;
     }
 
-    public void HeadStart()
+    /// <summary>
+    /// Flies only from InGame or InMainMenu, and takes the head start from the stock only then.
+    /// </summary>
+    public bool HeadStart()
     {
-        if (State == GameState.InGame || State == GameState.InMainMenu)
+        if ((State == GameState.InGame || State == GameState.InMainMenu)
+            && currencyController.DebitAmmount(DebitableItem.DebitalbeItemType.HEAD_STARTS, 1))
         {
             trackingEngine.HeadStartUsed();
             int pStart = lc.PlayerOnLine;
@@ -569,7 +573,9 @@ public class GameController : MonoBehaviour
 
             audioManager.PlayHeadStartActivated();
             FlightTo(bc, pEnd - pStart);
+            return true;
         }
+        return false;
     }
 
     public void MissionCompleted(int num)

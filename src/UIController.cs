@@ -56,13 +56,11 @@ public class UIController : MonoBehaviour {
 	}
 
 	public void HeadStart() {
-		// Nothing changes unless the flight can start and the debit succeeds, so a tap during a jump
-		// or a failed debit leaves the button shown.
-		if ((gc.State == GameController.GameState.InGame || gc.State == GameController.GameState.InMainMenu)
-			&& gc.GetCurrencyController().DebitAmmount(DebitableItem.DebitalbeItemType.HEAD_STARTS, 1)) {
+		// Nothing changes unless the flight starts, so a tap during a jump or a failed debit leaves
+		// the button shown.
+		if (gc.HeadStart()) {
 			isHeadStartUsed = true;
 			headStartButton.SetActive(false);
-			gc.HeadStart();
 		}
 	}
 
