@@ -23,6 +23,7 @@ public class Cache : MonoBehaviour {
 	public void Awake () {
 		AddBoxOriginal ();
 		AddBoxLineOriginal ();
+		AddEmtpyBoxOriginal ();
 
 		AddOriginal ("EMPTY_BOX");
 		AddOriginal ("SPRING");

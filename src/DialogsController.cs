@@ -37,13 +37,13 @@ public class DialogsController : MonoBehaviour
                 HideDialog();
             }
             //mouse click outside the dialog
-            else if (visibleDialog.IsCloseOnOutsideClick && Input.GetMouseButtonDown(0) && Utils.isNotTouchedOverGUI())
+            else if (visibleDialog.IsCloseOnOutsideClick && isNotJustShown && Input.GetMouseButtonDown(0) && Utils.isNotTouchedOverGUI())
             {
                 HideDialog();
             }
 
-            // Cleared on the first Update after ShowDialog, so Esc is ignored during that single
-            // frame.
+            // Cleared on the first Update after ShowDialog, so Esc and an outside click are ignored
+            // during that single frame.
             isNotJustShown = true;
         }
     }

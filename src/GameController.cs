@@ -720,12 +720,12 @@ public class GameController : MonoBehaviour
         while (i < 1.0f)
         {
             // Paused time does not move the flight forward. A state change away from InFlight ends
-            // the loop early.
+            // the flight where it is, crediting no more levels.
             if (IsPlaying)
             {
                 if (State != GameState.InFlight)
                 {
-                    break;
+                    yield break;
                 }
                 i += Time.deltaTime * rate;
 
@@ -885,6 +885,7 @@ public class GameController : MonoBehaviour
 
         mustJumpLeft = false;
         mustJumpRight = false;
+        inBigJump = false;
         State = GameState.InMainMenu;
 
         // The backing field is used so that the reset is not passed to the score tracker.
@@ -918,6 +919,7 @@ public class GameController : MonoBehaviour
         trackingEngine.ContinueGame();
         mustJumpLeft = false;
         mustJumpRight = false;
+        inBigJump = false;
 
         uic.ContinueGame();
 

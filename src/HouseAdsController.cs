@@ -157,6 +157,8 @@ public class HouseAdsController : MonoBehaviour {
     }
 
     private bool IsAppInstalled(string bundleID) {
+        // The Android Java bridge works only on an Android player; elsewhere no app counts as installed.
+#if UNITY_ANDROID && !UNITY_EDITOR
         AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaClass pm = new AndroidJavaClass("android.content.pm.PackageManager");
         AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
@@ -172,5 +174,8 @@ public class HouseAdsController : MonoBehaviour {
         }
 
         return isInstalled;
+#else
+        return false;
+#endif
     }
 }

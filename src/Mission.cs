@@ -64,7 +64,7 @@ public class Mission
         sb.Append(IS_IN_ONE_RUN).Append("\":\"").Append(IsInOneRun.ToString().ToLowerInvariant()).Append("\",\"");
         sb.Append(AMMOUNT).Append("\":\"").Append(Ammount).Append("\",\"");
         sb.Append(IS_COMPLETE).Append("\":\"").Append(IsComplete.ToString().ToLowerInvariant()).Append("\",\"");
-        if (IsInOneRun)
+        if (IsInOneRun && !IsComplete)
         {
             sb.Append(PROGRESS).Append("\":\"").Append(0).Append("\"}");
         }

@@ -72,7 +72,8 @@ public class PauseMenu : MonoBehaviour {
 
         float yr = bgRect.y;
         float yb = buttonRect.y;
-        float delta = Time.deltaTime * hideSpeed * d;
+        // OnGUI runs for several events a frame; the slide moves only at the repaint.
+        float delta = Event.current.type == EventType.Repaint ? Time.deltaTime * hideSpeed * d : 0f;
 
         if (isHiding)
         {
@@ -266,6 +267,9 @@ public class PauseMenu : MonoBehaviour {
 
     void Init()
     {
+        // How far the bar has slid from its shown place; 0 at the first Init.
+        float slid = bgRect.y - inyr;
+
         // Reachability is sampled only when Init runs, so it is not refreshed later unless
         // isScalable is set.
         hasInternetConnection = Utils.IsInternetReachable();
@@ -287,10 +291,10 @@ public class PauseMenu : MonoBehaviour {
         inyr = Screen.height - bH;
         inyb = (Screen.height -bH) + m;
         
-        bgRect = new Rect(0, y, (float)Screen.width, bH);
+        bgRect = new Rect(0, y + slid, (float)Screen.width, bH);
         // Repeating the distortion texture horizontally by width/height keeps its texels square.
         distUVRect = new Rect(0, 0, ((float)bgRect.width / bgRect.height), 1);
-        buttonRect = new Rect(m, inyb, b, b);
+        buttonRect = new Rect(m, inyb + slid, b, b);
         dx = b + m * 0.8f;
         fx = buttonRect.x;
         lbx = Screen.width - ym - b;

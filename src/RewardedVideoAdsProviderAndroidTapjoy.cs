@@ -107,7 +107,12 @@ public class RewardedVideoAdsProviderAndroidTapjoy : RewardedVideoAdsProvider
 
     public void HandlePlacementRequestSuccess(TJPlacement placement)
     {
-        // Called when the request succeeds, you can optionally check if placement.IsContentAvailable()
+        // Called when the request succeeds. With no content the ready callback never comes, so
+        // caching ends here and a later PrecacheVideo asks again.
+        if (!placement.IsContentAvailable())
+        {
+            isCaching = false;
+        }
     }
 
     public void HandlePlacementRequestFailure(TJPlacement placement, string error)
@@ -165,7 +170,7 @@ public class RewardedVideoAdsProviderAndroidTapjoy : RewardedVideoAdsProvider
     public void PrecacheVideo()
     {
         // isCaching prevents duplicate requests while one is pending; the failure and ready
-        // callbacks clear it.
+        // callbacks, and a success with no content, clear it.
         if (isConnected && !isCaching && !isAdCached)
         {
             isCaching = true;

@@ -54,8 +54,8 @@ public class Texts {
 	}
 		
 	private static string DetectLang() {
-		// This uses the Android Java bridge, so it works only on an Android player; other
-		// platforms would fail in the static constructor.
+		// The Android Java bridge works only on an Android player; elsewhere English is assumed.
+#if UNITY_ANDROID && !UNITY_EDITOR
 		AndroidJavaClass cls_Locale = new AndroidJavaClass("java/util/Locale");
 		AndroidJavaObject locale = cls_Locale.CallStatic<AndroidJavaObject>("getDefault");
 		AndroidJavaObject USlocale = cls_Locale.GetStatic<AndroidJavaObject>("US");
@@ -63,6 +63,9 @@ public class Texts {
 		// code.
 		string Language = locale.Call<string>("getDisplayLanguage",USlocale);
 		return Language;
+#else
+		return "English";
+#endif
 	}
 
     private static void ReadTexts(string filename)

@@ -61,7 +61,7 @@ public class TileEngine{
 		{
 			// Group 0 starts at 1 so the initial tile 0 is never chosen at random; with a group of
 			// 5 ids the repeat window is 3.
-			tile = GenerateRandomTileIdForRange (1, levelGroups[0] - 1, Mathf.Min (MIN_CYCLIC_REPEAT, levelGroups[0] - 3));
+			tile = GenerateRandomTileIdForRange (1, levelGroups[0], Mathf.Min (MIN_CYCLIC_REPEAT, levelGroups[0] - 3));
 		}
 		else if(levelGroups.Length - 1 == levelGroup) 
 		{

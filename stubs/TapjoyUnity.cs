@@ -85,6 +85,11 @@ namespace TapjoyUnity
             OnContentReady?.Invoke(this);
         }
 
+        public bool IsContentAvailable()
+        {
+            return ready;
+        }
+
         public void ShowContent()
         {
             if (!ready)

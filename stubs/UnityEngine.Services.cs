@@ -130,6 +130,21 @@ namespace UnityEngine
         public static GUIStyle none { get; } = new GUIStyle();
     }
 
+    /// <summary>
+    /// The GUI event being handled: the stand-in calls OnGUI once a frame, for the repaint.
+    /// </summary>
+    public enum EventType { Repaint }
+
+    public class Event
+    {
+        public static Event current { get; } = new Event();
+
+        public EventType type
+        {
+            get { return EventType.Repaint; }
+        }
+    }
+
     public static class GUI
     {
         public static void DrawTexture(Rect position, Texture image)

@@ -52,9 +52,11 @@ public class MenuTests
     public void SoundAndMusicButtonsSwitchAndAreKept()
     {
         Launch game = new Launch();
+        // A menu rebuilt at every call still slides out of reach in play.
+        game.Get<PauseMenu>().isScalable = true;
         game.Run(SOUND, MUSIC);
         Assert.Contains("[music] stop", game.Output());
-        game.Run("right");
+        game.Run("right", "wait 0.5", SOUND);
         Assert.DoesNotContain("[sound]", game.Output());
         game.Run("quit");
 

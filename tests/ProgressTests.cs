@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -72,7 +73,7 @@ public class ProgressTests
     [Fact]
     public void LevelDataKeepsTheRulesOfTheTileEngine()
     {
-        new Launch();
+        Launch game = new Launch();
         string known = string.Concat(typeof(Tiles).GetFields().Where(f => f.IsLiteral).Select(f => f.GetValue(null)));
         Assert.True(Tiles.t.Length >= 42);
         int width = Tiles.t[0][0].Length;
@@ -83,5 +84,15 @@ public class ProgressTests
         }
         Assert.Equal(Tiles.BOX, Tiles.t[0][Tiles.t[0].Length - 1][width / 2]);
         Assert.All(known, c => Assert.Contains(Tiles.t, tile => tile.Any(row => row.Contains(c))));
+
+        // The first rows draw every id of group 0, 1 to 5.
+        TileEngine te = Launch.Private<TileEngine>(game.Lines, "te");
+        List<int> drawn = new List<int>();
+        for (int i = 0; i < 30; i++)
+        {
+            te.GenerateRandomTile(0);
+            drawn.Add(Launch.Private<List<int>>(te, "lastTiles").Last());
+        }
+        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, drawn.Distinct().OrderBy(t => t));
     }
 }
