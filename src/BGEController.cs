@@ -23,7 +23,7 @@ public class BGEController : MonoBehaviour {
         osv = Camera.main.orthographicSize;
         // Horizontal half-extent from the aspect ratio, e.g. size 5 on a 1080x1920 screen gives 5
         // * 0.5625 = 2.81.
-        osh = Camera.main.orthographicSize * ((float)Screen.width / (float)Screen.height);
+        osh = Camera.main.orthographicSize * ((float)Screen.width / Screen.height);
         cc = Camera.main.gameObject.GetComponent<CameraController>();
         bgec = GameObject.FindGameObjectWithTag("BACKGROUND_ELEMENTS").GetComponent<BackgroundElementsController>();
     }

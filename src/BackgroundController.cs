@@ -17,6 +17,6 @@ public class BackgroundController : MonoBehaviour {
 	}
 
     private float ToFloat(int c) {
-        return ((float)c) / 255f;
+        return c / 255f;
     }
 }

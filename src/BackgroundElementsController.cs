@@ -19,7 +19,7 @@ public class BackgroundElementsController : MonoBehaviour {
             if (i < go.Length) {
                 _go[i] = go[i];
             } else {
-                _go[i] = (GameObject) Instantiate(go[i % go.Length]);
+                _go[i] = Instantiate(go[i % go.Length]);
                 _go[i].transform.parent = transform;
             }
         }
@@ -27,7 +27,7 @@ public class BackgroundElementsController : MonoBehaviour {
     }
 
     private void RandomizeElements() {
-        float w = Camera.main.orthographicSize * ((float)Screen.width / (float)Screen.height);
+        float w = Camera.main.orthographicSize * ((float)Screen.width / Screen.height);
         float h = Camera.main.orthographicSize;
         Vector2[] pos = new Vector2[go.Length];
         for(int i = 0; i < go.Length; ++i) {

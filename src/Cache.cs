@@ -84,7 +84,7 @@ public class Cache : MonoBehaviour {
 	public BoxController GetBox () {
 		BoxController b;
 		if (0 == boxes.Count) {
-			b = ((GameObject)Instantiate (originalBox)).GetComponent<BoxController> ();
+			b = Instantiate (originalBox).GetComponent<BoxController> ();
 			b.Init ();
 		} else {
 			b = boxes.Pop ();
@@ -115,7 +115,7 @@ public class Cache : MonoBehaviour {
 	public BoxLineController GetBoxLine () {
 		BoxLineController blc;
 		if (0 == lines.Count) {
-			blc = ((GameObject)Instantiate (originalBoxLine)).GetComponent<BoxLineController>();
+			blc = Instantiate (originalBoxLine).GetComponent<BoxLineController>();
 		} else {
 			blc = lines.Pop ();
 		}
@@ -147,7 +147,7 @@ public class Cache : MonoBehaviour {
 		Stack<GameObject> objects = cache [tag];			
 		GameObject go;
 		if (0 == objects.Count) {
-			go = (GameObject)Instantiate (originals [tag]);
+			go = Instantiate (originals [tag]);
 			// New copies are parented to this cache; returned ones go under cachedObjectsParent.
 			go.transform.parent = transform;
 		}else {

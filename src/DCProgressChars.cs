@@ -170,7 +170,7 @@ public class DCProgressChars : MonoBehaviour
         {
             missionSetFactorTextObject.SetActive(false);
             missionSetGemsObject.SetActive(true);
-            missionSetGemCountText.text = 10.ToString();
+            missionSetGemCountText.text = MissionController.GEMS_ON_SET_COMPLETE_AFTER_MAX.ToString();
         }
         else
         {

@@ -591,7 +591,7 @@ public class GameController : MonoBehaviour
         // instead of a higher multiplier.
         if (scoreTracker.Factor == 30)
         {
-            ingameCurrencyController.CollectGems(10);
+            ingameCurrencyController.CollectGems(MissionController.GEMS_ON_SET_COMPLETE_AFTER_MAX);
         }
         else
         {

@@ -32,7 +32,7 @@ public class HudbgController : MonoBehaviour
         {
             // Computed once as 22% of the orthographic view width. Orthographic size 5 at 16:9
             // gives about 3.91.
-            workAroundW = 2 * Camera.main.orthographicSize * ((float) Screen.width / (float) Screen.height) * 0.22f;
+            workAroundW = 2 * Camera.main.orthographicSize * ((float) Screen.width / Screen.height) * 0.22f;
         }
 
         // Anchors to the text's bottom-left corner on the left side, or its top-right corner on

@@ -71,7 +71,7 @@ public class LinesController {
         blc.InitLine(line, isLastAddedEven);
 
         if (lines.Count == 0) {
-            blc.transform.position = new Vector2(0, -10000);
+            blc.transform.position = new Vector2(0, GameController.INITIAL_OFFSET);
         }
         else {
            int lineIndex = lines.Count - 1;

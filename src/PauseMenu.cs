@@ -280,7 +280,7 @@ public class PauseMenu : MonoBehaviour {
         float b = bH * 0.6f;
         float m = bH * 0.2f;
         float ym = bH * 0.15f;
-        float y = (float)Screen.height - bH;
+        float y = Screen.height - bH;
 
         // init stuff for slidings
         outyr = Screen.height;
@@ -291,9 +291,9 @@ public class PauseMenu : MonoBehaviour {
         inyr = Screen.height - bH;
         inyb = (Screen.height -bH) + m;
         
-        bgRect = new Rect(0, y + slid, (float)Screen.width, bH);
+        bgRect = new Rect(0, y + slid, Screen.width, bH);
         // Repeating the distortion texture horizontally by width/height keeps its texels square.
-        distUVRect = new Rect(0, 0, ((float)bgRect.width / bgRect.height), 1);
+        distUVRect = new Rect(0, 0, (bgRect.width / bgRect.height), 1);
         buttonRect = new Rect(m, inyb + slid, b, b);
         dx = b + m * 0.8f;
         fx = buttonRect.x;

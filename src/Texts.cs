@@ -61,8 +61,7 @@ public class Texts {
 		AndroidJavaObject USlocale = cls_Locale.GetStatic<AndroidJavaObject>("US");
 		// The language name is returned in English, such as "German", rather than as a locale
 		// code.
-		string Language = locale.Call<string>("getDisplayLanguage",USlocale);
-		return Language;
+		return locale.Call<string>("getDisplayLanguage",USlocale);
 #else
 		return "English";
 #endif
@@ -178,7 +177,7 @@ public class Texts {
 
     private static void ReadTextForKey(string key, JSONNode n)
     {
-        string s = (string)n[key];
+        string s = n[key];
         // Absent keys leave any earlier value in place, which is what makes the English fallback
         // work.
         if (null != s)
